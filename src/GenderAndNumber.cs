@@ -1,0 +1,7 @@
+public enum GenderAndNumber
+{
+    SingularNeuter,
+    PluralNeuter,
+    SingularMasculine,
+    SingularFeminine
+}

@@ -1,0 +1,5 @@
+public enum InGameUIState
+{
+	InGame,
+	Recapitulation
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Resource_ScriptableObject : ScriptableObject
+{
+	public ResourceType resourceType;
+}
