@@ -50,31 +50,31 @@ public class ExampleHost
         gameSettings.interactableShipPieceSO = Interactable(ResourceType.Food, 0);
         AddZones(levels_folder);
 
-        BootstrapManager bootstrap = Add<BootstrapManager>("BootstrapManager", _scene);
+        BootstrapManager bootstrap = Manager<BootstrapManager>();
         bootstrap.continueGame = continue_game;
         bootstrap.useOnBoarding = use_onboarding;
-        Add<GameManager>("GameManager", _scene).gameSettings = gameSettings;
-        LevelManager level_manager = Add<LevelManager>("LevelManager", _scene);
+        Manager<GameManager>().gameSettings = gameSettings;
+        LevelManager level_manager = Manager<LevelManager>();
         level_manager.gameSettings = gameSettings;
         level_manager.tilePrefabFallback = Prefab<Tile>("FallbackTile", null);
         level_manager.tilesetToAssetReferences = TilesetPrefabs.Select(AddTilesetPrefab).ToArray();
-        Add<AstarPath>("AstarPath", _scene);
-        Add<SaveManager>("SaveManager", _scene);
-        TransitionManager transition_manager = Add<TransitionManager>("TransitionManager", _scene);
-        CrewManager crew_manager = Add<CrewManager>("CrewManager", _scene);
+        Manager<AstarPath>();
+        Manager<SaveManager>();
+        TransitionManager transition_manager = Manager<TransitionManager>();
+        CrewManager crew_manager = Manager<CrewManager>();
         crew_manager.availableUnitCount = 2;
         crew_manager.unitsSO = Enumerable.Range(0, 4).Select(Unit).ToArray();
-        Add<InteractableManager>("InteractableManager", _scene);
-        Add<ScoreManager>("ScoreManager", _scene);
-        Add<InGameUIManager>("InGameUIManager", _scene);
-        DialogueManager dialogue_manager = Add<DialogueManager>("DialogueManager", _scene);
+        Manager<InteractableManager>();
+        Manager<ScoreManager>();
+        Manager<InGameUIManager>();
+        DialogueManager dialogue_manager = Manager<DialogueManager>();
         dialogue_manager.eveningDialogueLocalizationPaths = new[] { "Dialogue/Evening0", "Dialogue/Evening1" };
-        Add<CinematicManager>("CinematicManager", _scene);
-        Add<InputManager>("InputManager", _scene);
-        Add<AudioManager>("AudioManager", _scene).audioMixer = new AudioMixer();
-        Add<LocalizationCustomManager>("LocalizationCustomManager", _scene).language = "English";
+        Manager<CinematicManager>();
+        Manager<InputManager>();
+        Manager<AudioManager>().audioMixer = new AudioMixer();
+        Manager<LocalizationCustomManager>().language = "English";
 
-        Transform canvas = Add<Canvas>("Canvas", _scene).transform;
+        Transform canvas = Manager<Canvas>().transform;
         Resource_ScriptableObject food = ScriptableObject.CreateInstance<Resource_ScriptableObject>();
         Wire(Add<ResourceInterface>("FoodCounter", canvas)).resourceSO = food;
         Wire(Add<CanvasGroup>("SkipIcon", canvas).gameObject.AddComponent<SkipCinematicInterface>());
@@ -297,6 +297,8 @@ public class ExampleHost
 
     #region Inspector
     private static T Add<T>(string name, Transform parent) where T : Component => (T)Add(typeof(T), name, parent);
+
+    private T Manager<T>() where T : Component => Add<T>(typeof(T).Name, _scene);
 
     private static Component Add(Type type, string name, Transform parent)
     {

@@ -15,17 +15,15 @@ namespace DG.Tweening
         internal float startValue, endValue, duration, elapsed;
     }
 
-    public class Tweener : Tween { }
-
     public static class DOTween
     {
         private static readonly List<Tween> _tweens = new();
 
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float end_value, float duration) => Add(null, getter, setter, end_value, duration);
+        public static Tween To(DOGetter<float> getter, DOSetter<float> setter, float end_value, float duration) => Add(null, getter, setter, end_value, duration);
 
-        internal static Tweener Add(Object target, DOGetter<float> getter, DOSetter<float> setter, float end_value, float duration)
+        internal static Tween Add(Object target, DOGetter<float> getter, DOSetter<float> setter, float end_value, float duration)
         {
-            Tweener tween = new Tweener { target = target, setter = setter, startValue = getter(), endValue = end_value, duration = duration };
+            Tween tween = new Tween { target = target, setter = setter, startValue = getter(), endValue = end_value, duration = duration };
             _tweens.Add(tween);
             return tween;
         }
@@ -48,7 +46,7 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOMoveY(this Transform target, float end_value, float duration) =>
+        public static Tween DOMoveY(this Transform target, float end_value, float duration) =>
             DOTween.Add(target, () => target.position.y, y => target.position.y = y, end_value, duration);
     }
 

@@ -83,7 +83,6 @@ namespace UnityEngine
 
         public override bool Equals(object other) => ReferenceEquals(this, other);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
     }
 
     public class ScriptableObject : Object
@@ -196,10 +195,7 @@ namespace UnityEngine
         private Transform _parent;
         private List<Transform> _children = new();
 
-        public Transform parent { get => _parent; set => SetParent(value); }
-        public int childCount => _children.Count;
-
-        public Transform GetChild(int index) => _children[index];
+        public Transform parent => _parent;
 
         public void SetParent(Transform new_parent) => gameObject.ChangeActivation(() =>
         {
