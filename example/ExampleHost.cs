@@ -20,7 +20,7 @@ public class ExampleHost
     public const float FrameStep = 1f / 30f;
 
     /// <summary>Tileset ids (1, 2, …) of the tile prefabs, in order.</summary>
-    public static readonly string[] TilesetPrefabs = { "Ground", "Water", "LandingSite", "Boulder", "Tree", "BreakableWall", "Pollution", "FertileGround", "CrewMember", "ShipPiece" };
+    private static readonly string[] TilesetPrefabs = { "Ground", "Water", "LandingSite", "Boulder", "Tree", "BreakableWall", "Pollution", "FertileGround", "CrewMember", "ShipPiece" };
 
     public bool hasQuit;
     public readonly GameSettings_ScriptableObject gameSettings = ScriptableObject.CreateInstance<GameSettings_ScriptableObject>();

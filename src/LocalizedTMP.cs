@@ -9,11 +9,11 @@ public class LocalizedTMP : MonoBehaviour
 {
     public string localizationPath;
 
-    private TMP_Text text => GetComponent<TMP_Text>();
+    private TMP_Text _text => GetComponent<TMP_Text>();
 
     public void UpdateText(GenderAndNumber gender_and_number)
     {
-        text.text = GetTranslation(gender_and_number);
+        _text.text = GetTranslation(gender_and_number);
     }
 
     /// <summary>
@@ -21,7 +21,7 @@ public class LocalizedTMP : MonoBehaviour
     /// </summary>
     public void UpdateText(string value, GenderAndNumber gender_and_number)
     {
-        text.text = string.Format(GetTranslation(gender_and_number), value);
+        _text.text = string.Format(GetTranslation(gender_and_number), value);
     }
 
     /// <summary>
@@ -29,7 +29,7 @@ public class LocalizedTMP : MonoBehaviour
     /// </summary>
     public void UpdateTextWithFormat(string format, GenderAndNumber gender_and_number)
     {
-        text.text = string.Format(format, GetTranslation(gender_and_number));
+        _text.text = string.Format(format, GetTranslation(gender_and_number));
     }
 
     public static string GetLocalizationSuffix(GenderAndNumber gender_and_number)
