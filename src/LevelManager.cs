@@ -103,9 +103,10 @@ public class LevelManager : Singleton<LevelManager>
 	private List<Spawnable> _spawnedElements = new();
 	/// <summary>
 	/// Asset loads started during spawning. PostGenerationCoroutine waits on all of them before
-	/// initializing anything, then clears the list.
+	/// initializing anything; ClearCurrentLevel releases them with the level.
 	/// </summary>
 	private readonly List<AsyncOperationHandle<GameObject>> _spawnableHandles = new List<AsyncOperationHandle<GameObject>>();
+	private readonly List<Coroutine> _spawnCoroutines = new List<Coroutine>();
 	#endregion
 	#endregion
 
@@ -310,6 +311,8 @@ public class LevelManager : Singleton<LevelManager>
 		// point stays registered.
 		Singleton<CrewManager>.Instance.UnregisterAllSpawnPoints();
 		_spawnedElements.Clear();
+		_spawnableHandles.ForEach(handle => Addressables.Release(handle));
+		_spawnableHandles.Clear();
 		Destroy(_generatedLevelParent.gameObject);
 	}
 
@@ -406,8 +409,8 @@ public class LevelManager : Singleton<LevelManager>
 					TerrainTile terrain_tile = layer[tileIndex];
 
 					// Each cell loads on its own coroutine, so tiles finish in any order. Nothing
-					// reads the grid until PostGenerationCoroutine has waited on every handle.
-					StartCoroutine(SpawnPrefab(x, z, terrain_tile, tile_in_radius, side, z_offset));
+					// reads the grid until PostGenerationCoroutine has waited on every one of them.
+					_spawnCoroutines.Add(StartCoroutine(SpawnPrefab(x, z, terrain_tile, tile_in_radius, side, z_offset)));
 				}
 				
 				z_offset += -z_multiplier;
@@ -476,9 +479,10 @@ public class LevelManager : Singleton<LevelManager>
 
 	private IEnumerator PostGenerationCoroutine() {
 		yield return AddressablesHelper.WaitForHandles(_spawnableHandles);
+		foreach (Coroutine spawn in _spawnCoroutines) { yield return spawn; }
+		_spawnCoroutines.Clear();
 
 		InitializeSpawnedElements();
-		_spawnableHandles.Clear();
 
 		if (!skipTransitions) {
 			yield return AnimateSpawnedElements();

@@ -36,6 +36,9 @@ namespace UnityEngine.AddressableAssets
         public static AsyncOperationHandle<IList<IResourceLocation>> LoadResourceLocationsAsync(object label) =>
             Load<IList<IResourceLocation>>(_catalogue.Where(entry => entry.labels.Contains(label)).ToList<IResourceLocation>());
 
+        /// <summary>The catalogue keeps every asset in memory, so there is nothing to unload.</summary>
+        public static void Release<T>(AsyncOperationHandle<T> handle) { }
+
         private static AsyncOperationHandle<T> Load<T>(T result)
         {
             AsyncOperationHandle<T> handle = new();

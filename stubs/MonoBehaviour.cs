@@ -78,6 +78,7 @@ namespace UnityEngine
         private readonly Stack<IEnumerator> _routines = new();
         private int _resumeFrame;
         private float _resumeTime;
+        private Coroutine _awaited;
         internal bool isDone;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -87,11 +88,11 @@ namespace UnityEngine
         }
 
         internal bool isStopped => isDone || !_owner || !_owner.gameObject.activeInHierarchy;
-        internal bool isReady => PlayerLoop.frameCount >= _resumeFrame && Time.time >= _resumeTime;
+        internal bool isReady => PlayerLoop.frameCount >= _resumeFrame && Time.time >= _resumeTime && (_awaited == null || _awaited.isStopped);
 
         /// <summary>
         /// Runs to the next yield: null waits a frame, WaitForSeconds that much time, and a yielded
-        /// IEnumerator runs nested to its end first.
+        /// IEnumerator runs nested to its end first, and a yielded Coroutine is waited on to its end.
         /// </summary>
         internal void Step()
         {
@@ -109,6 +110,9 @@ namespace UnityEngine
                     case IEnumerator nested:
                         _routines.Push(nested);
                         continue;
+                    case Coroutine awaited:
+                        _awaited = awaited;
+                        return;
                     case WaitForSeconds wait:
                         _resumeTime = Time.time + wait.seconds;
                         return;
