@@ -155,11 +155,11 @@ public class LevelManager : Singleton<LevelManager>
 	 *	PUBLIC METHODS
 	 *---------------------------------------*/
 	public void LoadNextLevel(int zone_index) {
-		Singleton<SaveManager>.Instance.Save();
+		SaveManager.Instance.Save();
 		StartCoroutine(NextLevelTransitionCoroutine());
 
 		IEnumerator NextLevelTransitionCoroutine() {
-			Singleton<TransitionManager>.Instance.FadeToLoadingScreen(gameSettings.newLevelTransition.fadeInDuration);
+			TransitionManager.Instance.FadeToLoadingScreen(gameSettings.newLevelTransition.fadeInDuration);
 			yield return new WaitForSeconds(gameSettings.newLevelTransition.fadeInDuration);
 			yield return ClearCurrentLevel();
 			
@@ -309,7 +309,7 @@ public class LevelManager : Singleton<LevelManager>
 
 		// Spawn points are dropped before the level object is destroyed so no destroyed spawn
 		// point stays registered.
-		Singleton<CrewManager>.Instance.UnregisterAllSpawnPoints();
+		CrewManager.Instance.UnregisterAllSpawnPoints();
 		_spawnedElements.Clear();
 		_spawnableHandles.ForEach(handle => Addressables.Release(handle));
 		_spawnableHandles.Clear();
@@ -363,7 +363,7 @@ public class LevelManager : Singleton<LevelManager>
 			yield return FillZoneAndLevelArraysCoroutine(continue_game);
 
 			// Normally we should already have a save at this point
-			Singleton<SaveManager>.Instance.LoadGameplayData();
+			SaveManager.Instance.LoadGameplayData();
 			
 			if (!level_scriptable) {
 				level_scriptable = _currentShuffledLevels[0];	
@@ -494,14 +494,14 @@ public class LevelManager : Singleton<LevelManager>
 		
 		SetLevelBounds();
 		
-		Singleton<GameManager>.Instance.currentZoneIndex = currentLoadedLevel.linkedZone.zoneIndex;
+		GameManager.Instance.currentZoneIndex = currentLoadedLevel.linkedZone.zoneIndex;
 		
 		// Count Interactables
 		ShowInteractablesCount();
 
 		// Keeps the loading screen up for at least waitDuration since LoadLevel started, even when
 		// generation finishes sooner.
-		while (Time.time < _timeLevelStartedLoading + Singleton<GameManager>.Instance.gameSettings.newLevelTransition.waitDuration) {
+		while (Time.time < _timeLevelStartedLoading + GameManager.Instance.gameSettings.newLevelTransition.waitDuration) {
 			yield return null;
 		}
 
@@ -591,11 +591,11 @@ public class LevelManager : Singleton<LevelManager>
 			zone_handle.Completed += _ => {
 				// Onboarding zones, those with onBoarderIndex other than -1, are only kept when
 				// onboarding is enabled. Skipped ones are counted so they can be padded for below.
-				if (zone_handle.Result.onBoarderIndex == -1 || Singleton<BootstrapManager>.Instance.useOnBoarding) {
+				if (zone_handle.Result.onBoarderIndex == -1 || BootstrapManager.Instance.useOnBoarding) {
 					_zones.Add(zone_handle.Result);
 					zone_handle.Result.InitializeLevels();
 				}
-				if (zone_handle.Result.onBoarderIndex != -1 && !Singleton<BootstrapManager>.Instance.useOnBoarding) {
+				if (zone_handle.Result.onBoarderIndex != -1 && !BootstrapManager.Instance.useOnBoarding) {
 					missing_onboarding_count++;
 				}
 			};
@@ -613,21 +613,21 @@ public class LevelManager : Singleton<LevelManager>
 		
 		// Continue game
 		if (continue_game) {
-			Singleton<GameManager>.Instance.currentZoneIndex = Singleton<SaveManager>.Instance.LoadZoneIndex();
+			GameManager.Instance.currentZoneIndex = SaveManager.Instance.LoadZoneIndex();
 		}
 		// Start game
 		else {
 			// Onboarding
-			if (Singleton<BootstrapManager>.Instance.useOnBoarding) {
-				Singleton<GameManager>.Instance.currentZoneIndex = _zones[0].zoneIndex; // Start at the beginning
+			if (BootstrapManager.Instance.useOnBoarding) {
+				GameManager.Instance.currentZoneIndex = _zones[0].zoneIndex; // Start at the beginning
 			}
 			else { 
 				// Skips the null placeholders to reach the first real zone.
-				Singleton<GameManager>.Instance.currentZoneIndex = _zones[missing_onboarding_count].zoneIndex; // Start at the first non-onboarding zone	
+				GameManager.Instance.currentZoneIndex = _zones[missing_onboarding_count].zoneIndex; // Start at the first non-onboarding zone	
 			}
 		}
 
-		_currentShuffledLevels = GetShuffledLevelListForZone(Singleton<GameManager>.Instance.currentZoneIndex);
+		_currentShuffledLevels = GetShuffledLevelListForZone(GameManager.Instance.currentZoneIndex);
 		
 		int levelscount = 0;
 		foreach (var zone in _zones)
@@ -701,7 +701,7 @@ public class LevelManager : Singleton<LevelManager>
 	 public bool skipTransitions;
 
 	private void Start() {
-		Singleton<BootstrapManager>.Instance.LoadFinalized += BootstrapManager_OnLoadFinalized;
+		BootstrapManager.Instance.LoadFinalized += BootstrapManager_OnLoadFinalized;
 	}
 	#endregion
 }
