@@ -238,9 +238,7 @@ public class LevelManager : Singleton<LevelManager>
 	 *---------------------------------------*/
 
 	private void SetLevelBounds() {
-		Vector4 bounds = new Vector4(GetTopBound(), GetRightBound(), GetBottomBound(), GetLeftBound());
-		
-		currentLevelBounds = bounds;
+		currentLevelBounds = new Vector4(GetTopBound(), GetRightBound(), GetBottomBound(), GetLeftBound());
 	}
 	
 	private float GetTopBound() {
@@ -423,7 +421,7 @@ public class LevelManager : Singleton<LevelManager>
 		StartCoroutine(PostGenerationCoroutine());
 	}
 
-	private IEnumerator SpawnPrefab(int x, int z, TerrainTile terrain_tile, float tile_in_radius, float tile_radius, float z_offset) {
+	private IEnumerator SpawnPrefab(int x, int z, TerrainTile terrain_tile, float tile_in_radius, float side, float z_offset) {
 		// Odd rows shift right by one inradius, which is the offset layout GetTileNeighbours
 		// assumes.
 		float x_offset = z % 2 != 0 ? tile_in_radius : 0;
@@ -451,9 +449,8 @@ public class LevelManager : Singleton<LevelManager>
 
 		if (prefab_to_spawn == null) { yield break; }
 
-		// The tile_radius parameter actually receives side from LoadLevel, so each row steps
-		// -z·side plus the accumulated z_offset.
-		Vector3 spawn_position = new Vector3(x * tile_in_radius * 2f + x_offset, 0f, -z * tile_radius + z_offset);
+		// Each row steps -z·side plus the accumulated z_offset.
+		Vector3 spawn_position = new Vector3(x * tile_in_radius * 2f + x_offset, 0f, -z * side + z_offset);
 		if (!skipTransitions) {
 			spawn_position += Vector3.up * yTransitionOffset;
 		}
@@ -473,8 +470,6 @@ public class LevelManager : Singleton<LevelManager>
 				_obstacles[x, z] = obstacle;
 				break;
 		}
-		
-		spawned.mapCoordinates = new Vector2Int(x, z);
 	}
 
 	private IEnumerator PostGenerationCoroutine() {
@@ -697,7 +692,7 @@ public class LevelManager : Singleton<LevelManager>
 	 *	UNITY METHODS
 	 *---------------------------------------*/
 	
-	 [SpaceAttribute]
+	 [Space]
 	 public bool skipTransitions;
 
 	private void Start() {
